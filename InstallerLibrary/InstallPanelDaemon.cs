@@ -69,9 +69,9 @@ namespace InstallerLibrary
                 throw new InstallException("Could not find your web.config file, please verify your installer");
             }
 
-            if (!File.Exists(_wwwframework + @"\users.config"))
+            if (!File.Exists(_wwwframework + @"\Users.config"))
             {
-                throw new InstallException("Could not find your users.config file, please verify your installer");
+                throw new InstallException("Could not find your Users.config file, please verify your installer");
             }
             // read in the web config and update the panel login
             StreamReader _rdr = new StreamReader(_wwwframework + @"\web.config");
@@ -79,7 +79,7 @@ namespace InstallerLibrary
             string _oldconfig = _rdr.ReadToEnd();
             _rdr.Close();
 
-            _rdr = new StreamReader(_wwwframework + @"\users.config");
+            _rdr = new StreamReader(_wwwframework + @"\Users.config");
             string _oldusers = _rdr.ReadToEnd();
             _rdr.Close();
 
@@ -94,8 +94,8 @@ namespace InstallerLibrary
             _file.Flush();
             _file.Close();
 
-            _file = new StreamWriter(_wwwframework + @"\users.config");
-            // users.config takes {0} as the trimmed panel user and {1} as the SHA1 hex hash of the
+            _file = new StreamWriter(_wwwframework + @"\Users.config");
+            // Users.config takes {0} as the trimmed panel user and {1} as the SHA1 hex hash of the
             // password.
             _file.Write(string.Format(_oldusers, 
                                       Context.Parameters["AUTHUSER"].ToString().Trim(),
