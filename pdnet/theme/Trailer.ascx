@@ -1,0 +1,3 @@
+<%@ Control Language="c#" AutoEventWireup="false" Inherits="pd.net.theme.theme_Trailer" %>
+<hr>
+<small>PanelDaemon</small>
