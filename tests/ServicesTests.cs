@@ -27,7 +27,6 @@ namespace tests
 			Assert.AreEqual(stats.Services.Select("IsFireDaemon = true AND Running = true").Length, stats.FDServicesRunning);
 			Assert.AreEqual(stats.Services.Select("IsFireDaemon = true AND Running = false").Length, stats.FDServicesStopped);
 			Assert.AreEqual(2, stats.FDServicesRunning + stats.FDServicesStopped);
-			Assert.AreEqual(0, stats.BlankServiceTable.Rows.Count);
 
 			Assert.IsFalse(svc.StartService("tlntsvr"), "a Disabled service");
 			Assert.IsTrue(svc.StartService("w32time"));

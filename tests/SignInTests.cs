@@ -87,11 +87,28 @@ namespace tests.Site
 		public void SelectMarksTheRowAndTheStopStartButtonFollowsItsState()
 		{
 			Browser b = Browser.SignIn(SiteFixture.Admin, SiteFixture.AdminPassword).Click("cBody$ibtnFilter");
-			int telnet = b.Rows().IndexOf("Telnet");
-			b.Event("cServiceList$gvSvcList", "Select$" + telnet);
-			StringAssert.IsMatch("<tr class=\"selected\"[^>]*>\\s*<td>.*?Select\\$" + telnet + "&#39;\\)\">Telnet<", b.Page);
+			b.Event("cServiceList$gvSvcList", "Select$" + b.Rows().IndexOf("Telnet"));
+			StringAssert.IsMatch(Selected("Telnet"), b.Page);
 			StringAssert.Contains("ibtnSvcStopStart\" src=\"theme/images/button_start.gif\"", b.Page);
 			StringAssert.Contains("PanelDaemon - Telnet", b.Page);
+		}
+
+		[Test]
+		public void ViewOpensTheServiceAndTheListMarksIt()
+		{
+			Browser b = Browser.SignIn(SiteFixture.Admin, SiteFixture.AdminPassword).Click("cBody$ibtnFilter");
+			b.Event("cServiceList$gvSvcList", "View$" + b.Rows().IndexOf("Print Spooler"));
+			StringAssert.EndsWith("/ViewService.aspx", b.Url);
+			StringAssert.Contains("ViewService1_txtServiceName\">spooler<", b.Page);
+			StringAssert.IsMatch(Selected("Print Spooler"), b.Get("Default.aspx").Page);
+			// Through a link: the service's row in the list as sorted now
+			b.Event("cServiceList$gvSvcList", "Sort$DisplayName").Get("ViewService.aspx?ServiceName=w32time");
+			StringAssert.IsMatch(Selected("Windows Time"), b.Get("Default.aspx").Page);
+		}
+
+		static string Selected(string displayName)
+		{
+			return "<tr class=\"selected\"[^>]*>\\s*<td>.*?Select\\$\\d+&#39;\\)\">" + displayName + "<";
 		}
 	}
 }

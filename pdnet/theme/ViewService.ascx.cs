@@ -99,9 +99,11 @@ namespace pd.net.theme
 				Int32 iItemIndex = 0;
 				System.Data.DataRow[] rFilterTest = clsSvcstat.Services.Select("ServiceName = '" + sSvcName.Replace("'", "''") + "'");
 				
+				// The row's index in the list as ServiceList shows it, with its filter and sort
+				string sListFilter = ((bool)Session["__Filter"] ? "IsFireDaemon = true AND " : "") + (Session["ServicesText"].ToString() == "*" ? "1 = 1" : "ServiceName IN ('" + String.Join("','", (string[])Session["Services"]) + "')");
 				if ((rFilterTest != null) && (rFilterTest.Length > 0))
 				{
-					iItemIndex = clsSvcstat.Services.Rows.IndexOf(rFilterTest[0]);
+					iItemIndex = Array.IndexOf(clsSvcstat.Services.Select(sListFilter, (Session["__SortExpression"] ?? "DisplayName") + " " + (Session["__SortDirection"] ?? "ASC")), rFilterTest[0]);
 				}
 
 				objSelection.ListItem = iItemIndex;
