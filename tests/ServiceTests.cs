@@ -45,6 +45,13 @@ namespace tests.Site
 				Thread.Sleep(500);
 			StringAssert.Contains(">-target E:\\<", File.ReadAllText(file));
 
+			// A service whose process ends by itself shows as stopped once Reload refreshes the cached stats
+			b.Get("ViewService.aspx?ServiceName=fdwebapp");
+			System.Diagnostics.Process.GetProcessById(int.Parse(Regex.Match(b.Page, "Process ID: (\\d+)").Groups[1].Value)).Kill();
+			StringAssert.Contains("ViewService1_txtState\">Running<", b.Get("ViewService.aspx").Page);
+			b.Event("ViewService1$lbReloadCache", "");
+			StringAssert.Contains("ViewService1_txtState\">Stopped<", b.Get("ViewService.aspx").Page);
+
 			SiteFixture.AddUser("viewer@example.com", "viewerpass", "User", "spooler");
 			StringAssert.EndsWith("/Default.aspx", Browser.SignIn("viewer@example.com", "viewerpass").Get("ViewService.aspx?ServiceName=fdbackup").Url);
 		}
