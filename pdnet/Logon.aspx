@@ -2,7 +2,7 @@
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
 <html>
 	<head id="Header1" runat="server">
-		<title>PanelDaemon - Sign On</title>
+		<title>Sign on</title>
 	</head>
 	<body>
 		<form id="Form1" method="post" runat="server">

@@ -127,7 +127,7 @@ namespace tests.Site
 		{
 			Browser b = Admin().Click("cBody$ibtnAbout");
 			StringAssert.EndsWith("/About.aspx", b.Url);
-			StringAssert.Contains("About PanelDaemon", b.Page);
+			StringAssert.Contains("<h2>About</h2>", b.Page);
 		}
 
 		[Test]

@@ -90,7 +90,7 @@ namespace tests.Site
 			b.Event("cServiceList$gvSvcList", "Select$" + b.Rows().IndexOf("Telnet"));
 			StringAssert.IsMatch(Selected("Telnet"), b.Page);
 			StringAssert.Contains("ibtnSvcStopStart\" src=\"theme/images/button_start.gif\"", b.Page);
-			StringAssert.Contains("PanelDaemon - Telnet", b.Page);
+			StringAssert.Contains(" - Telnet</h1>", b.Page);
 		}
 
 		[Test]

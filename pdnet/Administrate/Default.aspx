@@ -6,7 +6,7 @@
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
 <html>
 	<head id="Header1" runat="server">
-		<title>PanelDaemon - Administration</title>
+		<title>Administration</title>
 	</head>
 	<body>
 		<form id="frmCore" method="post" runat="server">

@@ -1,7 +1,7 @@
 <%@ Control Language="c#" AutoEventWireup="false" Inherits="pd.net.theme.About" %>
 <asp:Image id="imgTopLeft" runat="server" ImageUrl="~/theme/images/frame_topleft.gif"></asp:Image><asp:Image id="imgTopRight" runat="server" ImageUrl="~/theme/images/frame_topright.gif"></asp:Image><br>
 <asp:Image id="imgBodyGradient1" runat="server" ImageUrl="~/theme/images/frame_gradient.gif"></asp:Image>
-<h2>About PanelDaemon</h2>
+<h2>About</h2>
 <p>A web panel to view, start, stop and restart the services of this computer.</p>
 <asp:Image id="Image1" runat="server" ImageUrl="~/theme/images/about1.gif"></asp:Image>
 <asp:Image id="Image2" runat="server" ImageUrl="~/theme/images/about2.gif"></asp:Image>

@@ -1,2 +1,2 @@
 <%@ Control Language="c#" AutoEventWireup="false" Inherits="pd.net.theme.Header" %>
-<h1 id="cTitle" runat="server">PanelDaemon</h1>
+<h1 id="cTitle" runat="server"></h1>

@@ -1,3 +1,2 @@
 <%@ Control Language="c#" AutoEventWireup="false" Inherits="pd.net.theme.theme_Trailer" %>
 <hr>
-<small>PanelDaemon</small>
