@@ -63,6 +63,8 @@ public class Global : System.Web.HttpApplication
                     else
                     {
                         HttpContext.Current.User = null;
+                        // Signed out, so the redirect reaches the logon page instead of this handler again.
+                        FormsAuthentication.SignOut();
                         // Passing true ends the request here, so the file is never opened when
                         // neither path exists.
                         Response.Redirect("Default.aspx", true);

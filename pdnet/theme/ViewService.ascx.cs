@@ -81,6 +81,11 @@ namespace pd.net.theme
 					}
 				}
 
+				if (clsSvcstat.Services.Select("ServiceName = '" + sSvcName.Replace("'", "''") + "'").Length == 0)
+				{
+					Response.Redirect("Default.aspx", true);
+				}
+
 				Session.Add("__ServiceName", sSvcName);
 
 				DataView dtView;
@@ -165,8 +170,9 @@ namespace pd.net.theme
 
 					try
 					{
-						RegistryKey pRegistryKey = Registry.LocalMachine;
-						Object o = pRegistryKey.OpenSubKey("SYSTEM").OpenSubKey("CurrentControlSet").OpenSubKey("Services").OpenSubKey(txtServiceName.Text).OpenSubKey("Parameters").GetValue("ServiceParams");
+						RegistryKey pRegistryKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + txtServiceName.Text + @"\Parameters");
+						Object o = pRegistryKey.GetValue("ServiceParams");
+						pRegistryKey.Close();
 						if (o != null)
 						{
 							tbxServiceParams.Text = o.ToString();

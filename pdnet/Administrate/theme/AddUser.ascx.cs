@@ -118,8 +118,8 @@ namespace pd.net.Administrate.theme
                 string sGenericConfigFilePath = Server.MapPath("~/Users.config");
 
                 if (!System.IO.File.Exists(sGenericConfigFilePath) &&
-                System.IO.File.Exists(Server.MapPath("~/Users.config")))
-                    sGenericConfigFilePath = Server.MapPath("~/Users.config");
+                System.IO.File.Exists(Server.MapPath("Users.config")))
+                    sGenericConfigFilePath = Server.MapPath("Users.config");
 
                 System.IO.FileStream stream = new System.IO.FileStream(sGenericConfigFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.IO.StreamReader sr = new System.IO.StreamReader(stream);

@@ -28,7 +28,7 @@ namespace pd.net.Administrate.theme
             divFailure.Visible = false;
             divSuccess.Visible = false;
 
-            lblUserName.Text = Session["__AdminUser"].ToString();
+            lblUserName.Text = Convert.ToString(Session["__AdminUser"]);
         }
         //===============================
 
@@ -80,7 +80,7 @@ namespace pd.net.Administrate.theme
             bool bFoundMatch = false;
             foreach (DataRow dr in dsQueryResults.Tables[0].Rows)
             {
-                if (Session["__AdminUser"].ToString() == dr["UserEmail"].ToString())
+                if (Convert.ToString(Session["__AdminUser"]) == dr["UserEmail"].ToString())
                 {
                     try
                     {

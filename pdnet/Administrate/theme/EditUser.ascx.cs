@@ -67,7 +67,7 @@ namespace pd.net.Administrate.theme
 			stream.Close();
 			foreach (DataRow dr in dsQueryResults.Tables[0].Rows)
 			{
-				if (Session["__AdminUser"].ToString() == dr["UserEmail"].ToString())
+				if (Convert.ToString(Session["__AdminUser"]) == dr["UserEmail"].ToString())
 				{
 					txtUserEmail.Text = dr["UserEmail"].ToString();
 					if (dr["Roles"].ToString().IndexOf("Admin") != -1)
@@ -192,7 +192,7 @@ namespace pd.net.Administrate.theme
 		string sPasswd = "";
 		foreach (DataRow dr in dsQueryResults.Tables[0].Rows)
 		{
-			if (Session["__AdminUser"].ToString() == dr["UserEmail"].ToString())
+			if (Convert.ToString(Session["__AdminUser"]) == dr["UserEmail"].ToString())
 			{
 				try
 				{
