@@ -37,7 +37,7 @@ namespace pd.net.theme
 			if (HttpContext.Current.Cache["ServiceStats"] == null)
 			{
 				clsSvcstat = clsSvc.RetrieveServiceStats();
-				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), System.TimeSpan.Zero);
+				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), Cache.NoSlidingExpiration);
 			}
 			else
 			{

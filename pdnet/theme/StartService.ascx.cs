@@ -52,7 +52,7 @@ namespace pd.net.theme
 					divFailure.Visible = false;
 					classes.clsServiceStats clsSvcstat = clsSvc.RetrieveServiceStats();
 					HttpContext.Current.Cache.Remove("ServiceStats");
-					HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), System.TimeSpan.Zero);
+					HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), Cache.NoSlidingExpiration);
 					classes.ListSelection objSelection = (classes.ListSelection)Session["__SelectedService"];
 					objSelection.ServiceStatus = true;
 					Session["__SelectedService"] = objSelection;

@@ -51,7 +51,7 @@ namespace pd.net.theme
 			if (HttpContext.Current.Cache["ServiceStats"] == null)
 			{
 				clsSvcstat = clsSvc.RetrieveServiceStats();
-				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), System.TimeSpan.Zero);
+				HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), Cache.NoSlidingExpiration);
 			}
 			else
 			{
@@ -217,7 +217,7 @@ namespace pd.net.theme
 		{
 			clsSvcstat = clsSvc.RetrieveServiceStats();
 			HttpContext.Current.Cache.Remove("ServiceStats");
-			HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), System.TimeSpan.Zero);
+			HttpContext.Current.Cache.Insert("ServiceStats", clsSvcstat, null, DateTime.Now.AddMinutes(2), Cache.NoSlidingExpiration);
 		}
 
 		protected bool IsInArray(string item, string[] array)
