@@ -88,8 +88,8 @@ namespace InstallerLibrary
             // password and {2} the filtering state. Any other literal brace must be doubled, or
             // Format throws.
             _file.Write(string.Format(  _oldconfig, 
-                                        Context.Parameters["ADMINUSER"].ToString().Trim(),
-                                        Context.Parameters["ADMINPASS"].ToString().Trim(),
+                                        Context.Parameters["ADMINUSER"].Trim(),
+                                        Context.Parameters["ADMINPASS"].Trim(),
                                         filtering));
             _file.Flush();
             _file.Close();
@@ -98,7 +98,7 @@ namespace InstallerLibrary
             // Users.config takes {0} as the trimmed panel user and {1} as the SHA1 hex hash of the
             // password.
             _file.Write(string.Format(_oldusers, 
-                                      Context.Parameters["AUTHUSER"].ToString().Trim(),
+                                      Context.Parameters["AUTHUSER"].Trim(),
                                       FormsAuthentication.HashPasswordForStoringInConfigFile(Context.Parameters["AUTHPASS"],"SHA1") ));
             _file.Flush();
             _file.Close();

@@ -103,7 +103,7 @@ namespace pd.net
 						{
 							Session.Add("ServicesText",dr["Services"].ToString());
 							if(dr["Services"].ToString().IndexOf(' ')!=-1)
-								Session.Add("Services", dr["Services"].ToString().Split((char)' '));
+								Session.Add("Services", dr["Services"].ToString().Split(' '));
 							else
 								Session.Add("Services", new String[]{dr["Services"].ToString()});
 							FormsAuthentication.RedirectFromLoginPage(txtEmail.Text,cbPersist.Checked);
