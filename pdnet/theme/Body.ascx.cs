@@ -216,9 +216,6 @@ namespace pd.net.theme
   {
 	if (Session["__SelectedService"] != null)
 	{
-		ListSelection clsListSelection = (ListSelection)Session["__SelectedService"];
-		Services clsSvc = new Services();
-		
 		// The live status is queried instead of the session copy, so the choice between stop and
 		// start follows the service's real state.
 		if (clsSvc.ServiceStatus(Session["__ServiceName"].ToString()))
@@ -232,9 +229,6 @@ namespace pd.net.theme
   {
 	if (Session["__SelectedService"] != null)
 	{
-		ListSelection clsListSelection = (ListSelection)Session["__SelectedService"];
-		Services clsSvc = new Services();
-		
 		// A stopped service cannot be restarted, so the user is sent back to the service view.
 		if (clsSvc.ServiceStatus(Session["__ServiceName"].ToString()))
 			Response.Redirect("~/RestartService.aspx", true);
