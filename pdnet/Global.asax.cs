@@ -48,8 +48,8 @@ public class Global : System.Web.HttpApplication
             {
                 // Quotes are doubled so a name containing an apostrophe stays inside the filter
                 // expression's string literal.
-                string UserEmail = "UserEmail='" + HttpContext.Current.User.Identity.Name.Replace("'", "''") + "'";
-                string[] thisUser;
+                string userFilter = "UserEmail='" + HttpContext.Current.User.Identity.Name.Replace("'", "''") + "'";
+                string[] roles;
                 DataSet source = new DataSet();
                 string source_file = Server.MapPath("Users.config");
                 // Looks for the user list relative to the current request path first, then one
@@ -77,21 +77,21 @@ public class Global : System.Web.HttpApplication
                 // The users must be in the first table of the XML, with UserEmail and Roles
                 // columns.
                 DataTable table = source.Tables[0];
-                DataRow[] foundRows = table.Select(UserEmail);
+                DataRow[] foundRows = table.Select(userFilter);
 
                 if (foundRows != null && foundRows.Length > 0)
                 {
                     // If several rows share an e-mail, only the first row's roles are used.
                     DataRow thisRow = foundRows[0];
                     FormsIdentity id = (FormsIdentity)(HttpContext.Current.User.Identity);
-                    string thisValue = thisRow["Roles"].ToString();
+                    string rolesText = thisRow["Roles"].ToString();
                     char[] delimiterChars = { ' ' };
                     // Roles are split on single spaces, so two adjacent spaces yield an empty role
                     // name.
-                    thisUser = thisValue.Split(delimiterChars);
+                    roles = rolesText.Split(delimiterChars);
                     // Keeps the forms identity but attaches the roles so pages can call
                     // User.IsInRole; users not found get no roles.
-                    HttpContext.Current.User = new GenericPrincipal(id, thisUser);
+                    HttpContext.Current.User = new GenericPrincipal(id, roles);
 
                 }
             }
