@@ -59,31 +59,31 @@ namespace InstallerLibrary
                 filtering = "enabled";
             }
 
-            string _wwwpath = System.IO.Path.GetDirectoryName(Context.Parameters["assemblypath"]);
+            string _binpath = System.IO.Path.GetDirectoryName(Context.Parameters["assemblypath"]);
             // The site root is one level above the assembly folder, so an assembly in
             // site\bin\x.dll gives site.
-            string _wwwframework = Directory.GetParent(_wwwpath).FullName;
+            string _wwwroot = Directory.GetParent(_binpath).FullName;
 
-            if (!File.Exists(_wwwframework + @"\web.config"))
+            if (!File.Exists(_wwwroot + @"\web.config"))
             {
                 throw new InstallException("Could not find your web.config file, please verify your installer");
             }
 
-            if (!File.Exists(_wwwframework + @"\Users.config"))
+            if (!File.Exists(_wwwroot + @"\Users.config"))
             {
                 throw new InstallException("Could not find your Users.config file, please verify your installer");
             }
             // read in the web config and update the panel login
-            StreamReader _rdr = new StreamReader(_wwwframework + @"\web.config");
+            StreamReader _rdr = new StreamReader(_wwwroot + @"\web.config");
             // Both templates are read in full before either is overwritten.
             string _oldconfig = _rdr.ReadToEnd();
             _rdr.Close();
 
-            _rdr = new StreamReader(_wwwframework + @"\Users.config");
+            _rdr = new StreamReader(_wwwroot + @"\Users.config");
             string _oldusers = _rdr.ReadToEnd();
             _rdr.Close();
 
-            System.IO.StreamWriter _file = new StreamWriter(_wwwframework + @"\web.config");
+            System.IO.StreamWriter _file = new StreamWriter(_wwwroot + @"\web.config");
             // web.config is itself the format string: {0} is the admin user, {1} the admin
             // password and {2} the filtering state. Any other literal brace must be doubled, or
             // Format throws.
@@ -94,7 +94,7 @@ namespace InstallerLibrary
             _file.Flush();
             _file.Close();
 
-            _file = new StreamWriter(_wwwframework + @"\Users.config");
+            _file = new StreamWriter(_wwwroot + @"\Users.config");
             // Users.config takes {0} as the trimmed panel user and {1} as the SHA1 hex hash of the
             // password.
             _file.Write(string.Format(_oldusers, 
