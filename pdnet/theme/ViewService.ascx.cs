@@ -81,7 +81,8 @@ namespace pd.net.theme
 					}
 				}
 
-				if (clsSvcstat.Services.Select("ServiceName = '" + sSvcName.Replace("'", "''") + "'").Length == 0)
+				System.Data.DataRow[] rFilterTest = clsSvcstat.Services.Select("ServiceName = '" + sSvcName.Replace("'", "''") + "'");
+				if (rFilterTest.Length == 0)
 				{
 					Response.Redirect("Default.aspx", true);
 				}
@@ -102,7 +103,6 @@ namespace pd.net.theme
 				objSelection.FilterIsOn = (bool)Session["__Filter"];
 
 				Int32 iItemIndex = 0;
-				System.Data.DataRow[] rFilterTest = clsSvcstat.Services.Select("ServiceName = '" + sSvcName.Replace("'", "''") + "'");
 				
 				// The row's index in the list as ServiceList shows it, with its filter and sort
 				string sListFilter = ((bool)Session["__Filter"] ? "IsFireDaemon = true AND " : "") + (Session["ServicesText"].ToString() == "*" ? "1 = 1" : "ServiceName IN ('" + String.Join("','", (string[])Session["Services"]) + "')");
