@@ -20,9 +20,9 @@ namespace System.Management
 
 		static ManagementObject()
 		{
-			foreach (string sName in Registry.LocalMachine.OpenSubKey(ServicesKey).GetSubKeyNames())
-				if (new ManagementObject(sName)["StartMode"].ToString() == "Auto")
-					new ManagementObject(sName).InvokeMethod("StartService", null);
+			foreach (ManagementObject service in new ManagementClass("Win32_Service").GetInstances())
+				if (service["StartMode"].ToString() == "Auto")
+					service.InvokeMethod("StartService", null);
 		}
 
 		/// <summary>A path of the form Win32_Service.Name='name'.</summary>
